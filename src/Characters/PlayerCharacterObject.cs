@@ -105,6 +105,7 @@ namespace Assets.Scripts.Characters
         public readonly static int SKILL_MAINSHOT = 0;
         public readonly static int SKILL_DEFENCE = 1;
         public readonly static int SKILL_SPECIAL = 2;
+        public readonly static int SPECIAL_SLOT_COUNT = 4;
         public readonly static float MAX_SPECIAL_CHARGE = 400;
 
         #endregion

@@ -2,7 +2,7 @@ using Assets.Scripts.Characters;
 using Assets.Scripts.Types;
 using UnityEngine;
 
-namespace Assets.Scripts.Scenes.Main
+namespace Assets.Scripts.Scenes.Main.Enemies
 {
     /// <summary>
     /// Movement logic for a single enemy. It works on the EnemyCharacterObject it owns.
