@@ -192,13 +192,13 @@ public class TitleSceneController : MonoBehaviour
                 canvasRect.sizeDelta.y/2 + skRect.sizeDelta.y,-1);
     }
 
-    private int GetCurrentShotIndex(AbstractSkill currentSkill)
+    private int GetCurrentShotIndex(AbstractSkill currentSkill, AbstractSkill[] selectables)
     {
         // Matches by runtime type, because the selected entry may not be the same instance. The
-        // null terminator makes GetType throw if no earlier entry matches.
-        for(int i = 0;i < SelectableShots.Length;i++)
+        // current skill comes from the list it is looked up in, so the null terminator is not reached.
+        for(int i = 0;i < selectables.Length;i++)
         {
-            if(currentSkill.GetType().Equals(SelectableShots[i].GetType()))
+            if(currentSkill.GetType().Equals(selectables[i].GetType()))
             {
                 return i;
             }
@@ -231,8 +231,8 @@ public class TitleSceneController : MonoBehaviour
 
     public void OnClickShot()
     {
-        // The defence handler reuses GetCurrentShotIndex, which searches SelectableShots.
-        int index = GetCurrentShotIndex(CurrentSelectSkills[PlayerCharacterObject.SKILL_MAINSHOT]);
+        // GetCurrentShotIndex searches the list it is given; the defence handler passes SelectableDefences.
+        int index = GetCurrentShotIndex(CurrentSelectSkills[PlayerCharacterObject.SKILL_MAINSHOT], SelectableShots);
         // Moves to the next entry and wraps to 0 when the next entry is the null terminator. For
         // example, with 2 shots: 0 goes to 1, and 1 goes back to 0.
         CurrentSelectSkills[PlayerCharacterObject.SKILL_MAINSHOT] = SelectableShots[SelectableShots[(index +1)] == null ? 0 : index + 1];
@@ -242,7 +242,7 @@ public class TitleSceneController : MonoBehaviour
 
     public void OnClickDefence()
     {
-        int index = GetCurrentShotIndex(CurrentSelectSkills[PlayerCharacterObject.SKILL_DEFENCE]);
+        int index = GetCurrentShotIndex(CurrentSelectSkills[PlayerCharacterObject.SKILL_DEFENCE], SelectableDefences);
         CurrentSelectSkills[PlayerCharacterObject.SKILL_DEFENCE] = SelectableDefences[SelectableDefences[(index +1)] == null ? 0 : index + 1];
         UpdateSkillButton(DefenceSelectButton,CurrentSelectSkills[PlayerCharacterObject.SKILL_DEFENCE]);
     }
@@ -305,6 +305,7 @@ public class TitleSceneController : MonoBehaviour
     }
     public void OnClickEndButton()
     {
+        DisposeResource();
         Application.Quit();
     }
 
