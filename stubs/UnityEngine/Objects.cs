@@ -143,7 +143,7 @@ namespace UnityEngine
     /// <summary>An orthographic camera looking along +z; screen pixels count from the bottom left.</summary>
     public class Camera : Component
     {
-        public float orthographicSize { get; set; } = 5f;
+        internal float orthographicSize { get; set; } = 5f;
 
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
