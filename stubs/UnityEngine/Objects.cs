@@ -172,11 +172,11 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        /// <summary>Sized by its pixels at 100 a world unit, centred on its pivot.</summary>
+        /// <summary>Sized by its pixels at 100 a world unit.</summary>
         internal Sprite(string name, int width, int height)
         {
             this.name = name;
-            bounds = new Bounds(Vector3.zero, new Vector3(width / 100f, height / 100f, 0f));
+            bounds = new Bounds(new Vector3(width / 100f, height / 100f, 0f));
         }
 
         public Bounds bounds { get; }
@@ -187,14 +187,14 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
 
-        /// <summary>The sprite's box scaled by the object and placed at its position.</summary>
+        /// <summary>The sprite's box scaled by the object.</summary>
         public Bounds bounds
         {
             get
             {
                 var size = sprite == null ? Vector3.zero : sprite.bounds.size;
                 var scale = transform.localScale;
-                return new Bounds(transform.position,
+                return new Bounds(
                     new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), Math.Abs(size.z * scale.z)));
             }
         }
