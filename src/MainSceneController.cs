@@ -454,7 +454,7 @@ public class MainSceneController : MonoBehaviour
 	{
 		UpdateLabel(GameTimeLabelObject, string.Format("{0:0.00}", GameTime));
 		UpdateLabel(ScoreLabelObject, string.Format("{0:#,0}", Score));
-		UpdateLabel(CurrentLevelLabelObject, string.Format("Lv. {0} ({1} remain.)", CurrentGameLevel, CurrentGameLevel * 10 - DefeatCount));
+		UpdateLabel(CurrentLevelLabelObject, string.Format("Lv. {0} (残 {1})", CurrentGameLevel, CurrentGameLevel * 10 - DefeatCount));
 		UpdateLabel(SpecialChargeLabelObject, string.Format("{0:#,0.0}", _field.Player.CurrentSpecialChaege));
 		UpdateLabel(ComboLabelObject, 0 >= Combo ? string.Empty : String.Format("{0} Combo.",Combo));
 		UpdateLabel(ComboRemainLabelObject, 0 < RemainComboTime ? string.Format("{0:0.00} sec.", RemainComboTime) : string.Empty );

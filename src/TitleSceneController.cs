@@ -305,7 +305,6 @@ public class TitleSceneController : MonoBehaviour
     }
     public void OnClickEndButton()
     {
-        DisposeResource();
         Application.Quit();
     }
 

@@ -150,7 +150,7 @@ namespace Tests
             Assert.Contains("bosu13", shown);
             Assert.Contains("ScoreIndicateLabel(Clone): +800\n", shown);
             Assert.Contains("ComboLabelObject: 1 Combo.\n", shown);
-            Assert.Contains("CurrentLevelLabelObject: Lv. 1 (9 remain.)\n", shown);
+            Assert.Contains("CurrentLevelLabelObject: Lv. 1 (残 9)\n", shown);
             Assert.Equal(1f, Hero.CurrentSpecialChaege);
             var label = GameObject.Find("ScoreIndicateLabel(Clone)");
             var risen = label.transform.position.y;
@@ -210,13 +210,13 @@ namespace Tests
             Main.DefeatEnemy(null, new EnemyCharacterObject());
             Player.Do(OneFrame);
             var shown = Player.Do("show");
-            Assert.Contains("CurrentLevelLabelObject: Lv. 2 (20 remain.)\n", shown);
+            Assert.Contains("CurrentLevelLabelObject: Lv. 2 (残 20)\n", shown);
             Assert.Contains("power37", shown);
 
             Main.DefeatCount = 22;
             Main.DefeatEnemy(null, new EnemyCharacterObject());
             Player.Do(OneFrame);
-            Assert.Contains("CurrentLevelLabelObject: Lv. 3 (27 remain.)\n", Player.Do("show"));
+            Assert.Contains("CurrentLevelLabelObject: Lv. 3 (残 27)\n", Player.Do("show"));
         }
 
         [Fact]

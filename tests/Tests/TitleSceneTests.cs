@@ -85,7 +85,7 @@ namespace Tests
         }
 
         [Fact]
-        public void MenuButtonsOpenTheirScenesAndEndQuitsWithTheMusicStopped()
+        public void MenuButtonsOpenTheirScenesAndEndQuits()
         {
             Player.Do("click HiscoreButton");
             Assert.StartsWith("scene: HiscoreScene\n", Player.Do("show"));
@@ -95,10 +95,8 @@ namespace Tests
             Assert.StartsWith("scene: LicensesScene\n", Player.Do("show"));
             Player.Do("click BackButton");
 
-            var titleMusic = Player.Controller.GetComponent<AudioSource>();
             Player.Do("click EndButton");
             Assert.True(Player.Quitting);
-            Assert.False(titleMusic.isPlaying);
         }
     }
 }
