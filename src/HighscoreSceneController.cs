@@ -63,9 +63,6 @@ public class HighscoreSceneController : MonoBehaviour
     {
         this.SetButtonListener(BackButton, OnClickBackButton);
         this.SetButtonListener(DeleteHighscoreButton, OnClickDeleteHighscoreButton);
-        // The UI is built before the BGM fields are set. SetUI does not touch audio, so this order
-        // causes no problem.
-        this.SetUI();
 
         //BGM
         this.MusicAudioSource = this.GetComponent<AudioSource>();
@@ -74,6 +71,10 @@ public class HighscoreSceneController : MonoBehaviour
         this.MusicAudioSource.clip = this.Bgm;
         this.MusicAudioSource.loop = true;
         this.MusicAudioSource.Play();
+
+        // The BGM fields are set before the UI is built: a line of the file that fails to parse
+        // throws in SetUI, and Back and Delete still need the audio source.
+        this.SetUI();
     }
 
     // Update is called once per frame

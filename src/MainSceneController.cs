@@ -405,6 +405,11 @@ public class MainSceneController : MonoBehaviour
 		GotoTitleButtonObject.SetActive(false);
 	}
 	private void ShowGameoverScreen(){
+		// Shown before the score file is read, so that a line that fails to parse there still
+		// leaves the way back to the title.
+		YouDiedLabelObject.SetActive(true);
+		RankingLabelObject.SetActive(true);
+		GotoTitleButtonObject.SetActive(true);
 		// The rank is found by matching score value, so a tie with an older entry reports the
 		// first position holding that score.
 		var sortedList = SaveHighscore(DateTime.Now, Score, GameTime);
@@ -442,10 +447,6 @@ public class MainSceneController : MonoBehaviour
 
 		var txtRanking = RankingLabelObject.GetComponent<UnityEngine.UI.Text>();
 		txtRanking.text = sb.ToString();
-
-		YouDiedLabelObject.SetActive(true);
-		RankingLabelObject.SetActive(true);
-		GotoTitleButtonObject.SetActive(true);
 	}
 
 

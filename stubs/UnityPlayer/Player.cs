@@ -107,8 +107,15 @@ namespace UnityPlayer
                 case "key":
                     var key = Enum.Parse<KeyCode>(words[1]);
                     Input.keysHeld.Add(key);
-                    Frame();
-                    Input.keysHeld.Remove(key);
+                    try
+                    {
+                        Frame();
+                    }
+                    finally
+                    {
+                        // The key goes up even when a script throws in that frame, as a real key would.
+                        Input.keysHeld.Remove(key);
+                    }
                     Frame();
                     return string.Empty;
                 case "wait":

@@ -62,5 +62,17 @@ namespace Tests
             Assert.False(music.isPlaying);
             Assert.StartsWith("scene: TitleScene\n", Player.Do("show"));
         }
+
+        [Fact]
+        public void BackReturnsToTheTitleAfterALineFailsToParse()
+        {
+            File.WriteAllText(HighscoreFile, "2026/12/01 10:00:00\t135.2\t1234567\nbroken line\n");
+            // The player logs what Start throws and goes on, as the engine does.
+            Assert.Throws<System.FormatException>(() => Player.Do("click HiscoreButton"));
+
+            Player.Do("click BackButton");
+
+            Assert.StartsWith("scene: TitleScene\n", Player.Do("show"));
+        }
     }
 }

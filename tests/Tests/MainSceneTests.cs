@@ -340,6 +340,18 @@ namespace Tests
         }
 
         [Fact]
+        public void GameOverGoesBackToTheTitleAfterALineFailsToParse()
+        {
+            File.WriteAllText(HighscoreFile, "broken line\n");
+            Start();
+
+            Assert.Throws<FormatException>(() => Player.Do("key K"));
+            Player.Do("click GotoTitleButtonObject");
+
+            Assert.StartsWith("scene: TitleScene\n", Player.Do("show"));
+        }
+
+        [Fact]
         public void HighscoresKeepTheTenBestAndRankTheNewOne()
         {
             File.WriteAllLines(HighscoreFile, Enumerable.Range(1, 10).Select(i => "2026/12/01 10:00:00\t100\t" + (i == 10 ? 1 : i * 100000)));
