@@ -56,7 +56,7 @@ namespace Assets.Scripts.Skills
         /// </summary>
         public bool Execute(MainSceneController controller,Vector3 pos)
         {
-            if(0 < RemainRecastTime)
+            if(0 < RemainRecastTime || 0 < RemainCastTime)
             {
                 return false;
             }
@@ -70,10 +70,10 @@ namespace Assets.Scripts.Skills
 
             player.CurrentCharge -= ChargeDrain;
 
-            // With a cast time, the effect is deferred to UpdateFrame, which uses TargetPosition,
-            // a value never assigned from pos here.
+            // With a cast time, the effect is deferred to UpdateFrame, which uses TargetPosition.
             if(0 < CastTime)
             {
+                TargetPosition = pos;
                 CastSkill(controller,pos);
                 RemainCastTime = CastTime;
                 return false;
