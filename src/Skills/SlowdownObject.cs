@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Assets.Scripts.Characters;
 using Assets.Scripts.Scenes.Main;
@@ -21,9 +22,12 @@ namespace Assets.Scripts.Skills
             RemainSlowdownTime -= delta;
             if(RemainSlowdownTime <= 0)
             {
-                // This resets to 1 even if another slowdown is still running.
-                controller.EnemyTimescale = 1f;
                 RemoveRequest = true;
+                // Full speed comes back only when no other slowdown is still running.
+                if(!controller.FieldObjects.Any(x => x is SlowdownObject && !x.RemoveRequest))
+                {
+                    controller.EnemyTimescale = 1f;
+                }
             }
 	    }
 	}
