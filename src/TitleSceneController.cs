@@ -158,7 +158,7 @@ public class TitleSceneController : MonoBehaviour
         // The four special buttons start half a button width right of the centre and are spaced
         // one width apart.
         float startX = canvasRect.sizeDelta.x/2 + skRect.sizeDelta.x * 0.5f;
-        for(int i = 0;i < 4;i++)
+        for(int i = 0;i < PlayerCharacterObject.SPECIAL_SLOT_COUNT;i++)
         {
             SkillSelectButtons[PlayerCharacterObject.SKILL_SPECIAL+i].transform.position = new Vector3(
                 startX,canvasRect.sizeDelta.y/2, 0);
