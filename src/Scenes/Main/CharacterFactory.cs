@@ -113,7 +113,6 @@ namespace Assets.Scripts.Scenes.Main
 
         public AbstractInFieldObject CreateLabel(string labelString, Vector3 screenPosition)
         {
-            var from = FieldVector.ToField(Vector3.zero, screenPosition);
             // A pop-up is shown for 3 seconds.
             var result = LabelObject.Create(this._scoreIndicatorLabelObject, 3, labelString);
             result.ScreenPosition = screenPosition;
