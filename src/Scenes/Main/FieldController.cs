@@ -134,7 +134,7 @@ namespace Assets.Scripts.Scenes.Main
     {
       var pos = position.ToVector3(Vector3.zero);
 
-      var linq = new List<EnemyCharacterObject>();
+      var result = new List<EnemyCharacterObject>();
       foreach (var it in _onFieldObjects)
       {
         var eco = it as EnemyCharacterObject;
@@ -144,11 +144,11 @@ namespace Assets.Scripts.Scenes.Main
         var len = Vector3.Distance(pos, checkPos);
         if (len < distance)
         {
-          linq.Add(eco);
+          result.Add(eco);
         }
       }
 
-      return linq;
+      return result;
     }
 
     /// <summary>
